@@ -55,14 +55,14 @@ public class ProcessManager : MonoBehaviour
                     // reset only when Start builds a new play.
                     arrive2 = true;
                     currentEvent = 8;
-                    // Every matching entry adds the same fid, the bell-ringer, to the group's
-                    // scenes. The other group members' own ids are not added by this loop.
+                    // Every group member, the bell-ringer among them, is placed in the scene of
+                    // its own entry.
                     foreach(var tmp in FigOfThisPlay)
                     {
                         if(tmp.FigId == 11 || tmp.FigId == 12)
                         {
-                            Global.FigIdListOfScenes[Global.SceneName2Id[tmp.SceneName]].Add(fid);
-                            Global.Figures[fid].currentScene = Global.SceneName2Id[tmp.SceneName];
+                            Global.FigIdListOfScenes[Global.SceneName2Id[tmp.SceneName]].Add(tmp.FigId);
+                            Global.Figures[tmp.FigId].currentScene = Global.SceneName2Id[tmp.SceneName];
                             tmp.arrived = true;
                         }
                     }
@@ -82,8 +82,8 @@ public class ProcessManager : MonoBehaviour
                     {
                         if (tmp.FigId == 7 || tmp.FigId == 8 || tmp.FigId == 9)
                         {
-                            Global.FigIdListOfScenes[Global.SceneName2Id[tmp.SceneName]].Add(fid);
-                            Global.Figures[fid].currentScene = Global.SceneName2Id[tmp.SceneName];
+                            Global.FigIdListOfScenes[Global.SceneName2Id[tmp.SceneName]].Add(tmp.FigId);
+                            Global.Figures[tmp.FigId].currentScene = Global.SceneName2Id[tmp.SceneName];
                             tmp.arrived = true;
                         }
                     }
@@ -503,12 +503,13 @@ public class ProcessManager : MonoBehaviour
                 {
                     flag = false;
                 }
-                // For t = 2, the bounds are read from para[6] and para[7]. Each later t uses the
-                // next pair. The bounds are inclusive, so a value equal to min or max passes.
+                // For t = 2, the bounds are read from para[6] and para[7] and checked against
+                // FiguresConcern[1]. Each later t uses the next pair and the next figure. The bounds
+                // are inclusive, so a value equal to min or max passes.
                 for (int t = 2; t < 2 + FigNum - 1; t++)
                 {
-                    if (para[t * 2 + 2] > Global.Figures[Global.Events[currentEvent].FiguresConcern[t]].appreciation ||
-                            Global.Figures[Global.Events[currentEvent].FiguresConcern[t]].appreciation > para[t * 2 + 3])
+                    if (para[t * 2 + 2] > Global.Figures[Global.Events[currentEvent].FiguresConcern[t - 1]].appreciation ||
+                            Global.Figures[Global.Events[currentEvent].FiguresConcern[t - 1]].appreciation > para[t * 2 + 3])
                     {
                         flag = false;
                     }

@@ -331,10 +331,10 @@ public class ProcessManager_2 : MonoBehaviour
                     flag = false;
                 }
                 // ptr counts from 2 so pairs sit at para[ptr*2+2] and para[ptr*2+3]; ptr 2 reads
-                // para[6] and para[7], following the two stat pairs at 2..5.
+                // para[6] and para[7], following the two stat pairs at 2..5, for FiguresConcern[1].
                 for (int ptr = 2; ptr < 2 + FigConcernNum - 1; ptr++)
                 {
-                    if (Instructspara[ptr * 2 + 2] > Global.Figures[Global.Events[currentEvent].FiguresConcern[ptr]].appreciation || Global.Figures[Global.Events[currentEvent].FiguresConcern[ptr]].appreciation > Instructspara[ptr * 2 + 3])
+                    if (Instructspara[ptr * 2 + 2] > Global.Figures[Global.Events[currentEvent].FiguresConcern[ptr - 1]].appreciation || Global.Figures[Global.Events[currentEvent].FiguresConcern[ptr - 1]].appreciation > Instructspara[ptr * 2 + 3])
                     {
                         flag = false;
                     }

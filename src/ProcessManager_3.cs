@@ -588,11 +588,11 @@ public class ProcessManager_3 : MonoBehaviour
                 {
                     can = false;
                 }
-                // Figure slots begin at 2 and line up with FiguresConcern[j]. For example, FigNum
-                // 3 checks slots 2 and 3 against FiguresConcern[2] and FiguresConcern[3].
+                // Figure slots begin at 2 and line up with FiguresConcern[j-1]. For example, FigNum
+                // 3 checks slots 2 and 3 against FiguresConcern[1] and FiguresConcern[2].
                 for(int j=2;j<2+FigNum-1;j++)
                 {
-                    if(thrEvent[j*2+2]>Global.Figures[Global.Events[currentEvent].FiguresConcern[j]].appreciation || Global.Figures[Global.Events[currentEvent].FiguresConcern[j]].appreciation>thrEvent[j*2+3])
+                    if(thrEvent[j*2+2]>Global.Figures[Global.Events[currentEvent].FiguresConcern[j-1]].appreciation || Global.Figures[Global.Events[currentEvent].FiguresConcern[j-1]].appreciation>thrEvent[j*2+3])
                     {
                         can = false;
                     }

@@ -317,12 +317,12 @@ public class ProcessManager_4 : MonoBehaviour
                     ch = false;
                 }
                 // Condition pairs start at temporary[6]: index j*2+2 for j = 2 is 6, so figure
-                // FiguresConcern[2] reads the range at 6 and 7, FiguresConcern[3] at 8 and 9, and
-                // so on for figNum - 2 figures. FiguresConcern[1] is not tested here.
+                // FiguresConcern[1] reads the range at 6 and 7, FiguresConcern[2] at 8 and 9, and
+                // so on for figNum - 1 figures.
                 for (int j = 2; j < 2 + figNum - 1; j++)
                 {
                     int num1 = temporary[j * 2 + 2];
-                    int num2 = Global.Figures[Global.Events[currentEvent].FiguresConcern[j]].appreciation;
+                    int num2 = Global.Figures[Global.Events[currentEvent].FiguresConcern[j - 1]].appreciation;
                     int num3 = temporary[j * 2 + 3];
                     if (num1 > num2 ||
                         num2 > num3)

@@ -327,10 +327,10 @@ public class ProcessManager_5 : MonoBehaviour
                     can = false;
                 }
                 // Pair j sits at para[2j+2] and para[2j+3]. For j = 2, the range for
-                // FiguresConcern[2] is read from para[6] and para[7].
+                // FiguresConcern[1] is read from para[6] and para[7].
                 for(int j = 2; j < 2 + FigCount-1; j = j + 1)
                 {
-                    if(para1[j*2 + 2] > Global.Figures[Global.Events[currentEvent].FiguresConcern[j]].appreciation || Global.Figures[Global.Events[currentEvent].FiguresConcern[j]].appreciation > para1[j*2 + 3])
+                    if(para1[j*2 + 2] > Global.Figures[Global.Events[currentEvent].FiguresConcern[j - 1]].appreciation || Global.Figures[Global.Events[currentEvent].FiguresConcern[j - 1]].appreciation > para1[j*2 + 3])
                     {
                         can = false;
                     }
