@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -177,7 +178,7 @@ namespace UnityEngine
                 return;
             foreach (Component c in components.ToArray())
             {
-                System.Reflection.MethodInfo start = c.GetType().GetMethod("Start", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+                MethodInfo start = c.GetType().GetMethod("Start", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 if (c is MonoBehaviour && start != null)
                     ((Action)Delegate.CreateDelegate(typeof(Action), c, start))();
             }
