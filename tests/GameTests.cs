@@ -65,16 +65,25 @@ public class GameTests
         Click("StartBtn", "DoorBell", "Dialogue", "Dialogue", "Dialogue", "ArrowU");
     }
 
-    private static void ReceiveGuests()
+    /// <summary>
+    /// Rings each guest in and clicks through the greeting; each ringer has arrived after it.
+    /// Gives the first line of each greeting.
+    /// </summary>
+    private static List<string> ReceiveGuests()
     {
+        List<string> greetings = new List<string>();
         while (Find("DoorBell") != null)
         {
+            ProcessManager.CallDoorInfo guest = ProcessManager.FigOfThisPlay[ProcessManager.CallDoorIdx];
             Click("DoorBell");
+            greetings.Add(Shown("DialogText"));
             while (Find("Dialogue") != null)
             {
                 Click("Dialogue");
             }
+            Assert.True(guest.arrived);
         }
+        return greetings;
     }
 
     private static void MoveTo(string name, string room)
@@ -214,18 +223,7 @@ public class GameTests
         ProcessManager.CallDoorInfo niece = guests.Find(c => c.FigId == Id("何建霓"));
         guests.Remove(niece);
         guests.Insert(ProcessManager.CallDoorIdx + 1, niece);
-        List<string> greetings = new List<string>();
-        while (Find("DoorBell") != null)
-        {
-            ProcessManager.CallDoorInfo guest = guests[ProcessManager.CallDoorIdx];
-            Click("DoorBell");
-            greetings.Add(Shown("DialogText"));
-            while (Find("Dialogue") != null)
-            {
-                Click("Dialogue");
-            }
-            Assert.True(guest.arrived);
-        }
+        List<string> greetings = ReceiveGuests();
         Assert.Contains("greetings", greetings);
         Assert.Contains("家欢，快叫人。", greetings);
         Assert.Contains("过年好！我们一家三口来拜年了。", greetings);
