@@ -197,6 +197,7 @@ public static class Player
 
     private static void Sample()
     {
+        validators.Clear();
         GameObject canvas = new GameObject("Canvas");
         DropdownSample sample = canvas.AddComponent<DropdownSample>();
         Set(sample, "text", Child(canvas, "Text").AddComponent<TextMeshProUGUI>());
