@@ -248,7 +248,7 @@ public class GameTests
         Player.Run("load " + room);
         Click("Sign:1", "Dialogue", "Dialogue", "Dialogue");
         Assert.NotNull(Find("Btn0"));
-        Assert.Null(Find("Btn1"));
+        Assert.NotNull(Find("Btn1"));
         Click("Btn0", "Dialogue");
         Assert.Equal(11, Slider("SelfGratification/Slider"));
         Assert.Equal("11", Shown("SelfGratification/SelfValue"));
