@@ -234,6 +234,42 @@ public class GameTests
         }
     }
 
+    [Fact]
+    public void AWholePlayPlaysEachEventOnceAndOffersAChoiceInEveryRoom()
+    {
+        ToEntrance();
+        List<string> played = ReceiveGuests();
+        HashSet<string> choiceRooms = new HashSet<string>();
+        List<bool> conditionalOffered = new List<bool>();
+        for (bool marksLeft = true; marksLeft;)
+        {
+            marksLeft = false;
+            foreach (string room in Rooms)
+            {
+                Player.Run("load " + room);
+                for (Transform sign; (sign = Find("Signs").transform.Cast<Transform>().FirstOrDefault()) != null;)
+                {
+                    marksLeft = true;
+                    Click("Signs/" + sign.gameObject.name);
+                    played.Add(Shown("DialogText"));
+                    for (bool choice; (choice = Find("Btn0") != null) || Find("Dialogue") != null;)
+                    {
+                        if (choice)
+                        {
+                            choiceRooms.Add(room);
+                            conditionalOffered.Add(Find("Btn1") != null);
+                        }
+                        Click(!choice ? "Dialogue" : conditionalOffered.Last() ? "Btn1" : "Btn0");
+                    }
+                }
+            }
+        }
+        Assert.Equal(played.Distinct(), played);
+        Assert.Equal(Rooms, Rooms.Where(choiceRooms.Contains));
+        Assert.Contains(true, conditionalOffered);
+        Assert.Contains(false, conditionalOffered);
+    }
+
     [Theory]
     [MemberData(nameof(EachRoom))]
     public void RoomPlaysAnEventOnceAllHaveArrivedAndSchedulesItsFollowUp(string room)
