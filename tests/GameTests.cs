@@ -77,13 +77,31 @@ public class GameTests
             ProcessManager.CallDoorInfo guest = ProcessManager.FigOfThisPlay[ProcessManager.CallDoorIdx];
             Click("DoorBell");
             greetings.Add(Shown("DialogText"));
-            while (Find("Dialogue") != null)
-            {
-                Click("Dialogue");
-            }
+            PlayThrough();
             Assert.True(guest.arrived);
         }
         return greetings;
+    }
+
+    /// <summary>
+    /// Clicks the open event through to its end, taking at each choice the last option offered.
+    /// Gives, for each choice, whether its second, conditional option was offered.
+    /// </summary>
+    private static List<bool> PlayThrough()
+    {
+        List<bool> conditionalOffered = new List<bool>();
+        while (Find("Dialogue") != null || Find("Btn0") != null)
+        {
+            if (Find("Btn0") == null)
+            {
+                Click("Dialogue");
+                continue;
+            }
+            bool offered = Find("Btn1") != null;
+            conditionalOffered.Add(offered);
+            Click(offered ? "Btn1" : "Btn0");
+        }
+        return conditionalOffered;
     }
 
     private static void MoveTo(string name, string room)
@@ -252,15 +270,12 @@ public class GameTests
                     marksLeft = true;
                     Click("Signs/" + sign.gameObject.name);
                     played.Add(Shown("DialogText"));
-                    for (bool choice; (choice = Find("Btn0") != null) || Find("Dialogue") != null;)
+                    List<bool> offered = PlayThrough();
+                    if (offered.Count > 0)
                     {
-                        if (choice)
-                        {
-                            choiceRooms.Add(room);
-                            conditionalOffered.Add(Find("Btn1") != null);
-                        }
-                        Click(!choice ? "Dialogue" : conditionalOffered.Last() ? "Btn1" : "Btn0");
+                        choiceRooms.Add(room);
                     }
+                    conditionalOffered.AddRange(offered);
                 }
             }
         }
