@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public class DontDestroyMenu : MonoBehaviour
 {
     public GameObject Menu;
-    private GameObject clone;
+    private static GameObject clone;
 
     public static bool isHave=false;
 
