@@ -55,11 +55,11 @@ public class ProcessManager : MonoBehaviour
                     // reset only when Start builds a new play.
                     arrive2 = true;
                     currentEvent = 8;
-                    // Every group member, the bell-ringer among them, is placed in the scene of
-                    // its own entry.
+                    // Every group member that has not arrived yet, the bell-ringer among them, is
+                    // placed in the scene of its own entry.
                     foreach(var tmp in FigOfThisPlay)
                     {
-                        if(tmp.FigId == 11 || tmp.FigId == 12)
+                        if((tmp.FigId == 11 || tmp.FigId == 12) && tmp.arrived == false)
                         {
                             Global.FigIdListOfScenes[Global.SceneName2Id[tmp.SceneName]].Add(tmp.FigId);
                             Global.Figures[tmp.FigId].currentScene = Global.SceneName2Id[tmp.SceneName];
@@ -80,7 +80,7 @@ public class ProcessManager : MonoBehaviour
                     currentEvent = 10;
                     foreach (var tmp in FigOfThisPlay)
                     {
-                        if (tmp.FigId == 7 || tmp.FigId == 8 || tmp.FigId == 9)
+                        if ((tmp.FigId == 7 || tmp.FigId == 8 || tmp.FigId == 9) && tmp.arrived == false)
                         {
                             Global.FigIdListOfScenes[Global.SceneName2Id[tmp.SceneName]].Add(tmp.FigId);
                             Global.Figures[tmp.FigId].currentScene = Global.SceneName2Id[tmp.SceneName];
@@ -191,16 +191,16 @@ public class ProcessManager : MonoBehaviour
     {
         // Advances CallDoorIdx past entries already marked arrived, for example by a group event.
         // Ids below 3 never ring the bell: they are placed at once, and id 0 is only marked
-        // arrived because it is the player's own figure.
+        // arrived because it is the player's own figure. Arrived entries among them are skipped.
         if(CallDoorIdx<FigOfThisPlay.Count)
         {
             while(CallDoorIdx < FigOfThisPlay.Count && FigOfThisPlay[CallDoorIdx].arrived == true)
             {
                 CallDoorIdx++;
             }
-            while(CallDoorIdx < FigOfThisPlay.Count && FigOfThisPlay[CallDoorIdx].FigId<3)
+            while(CallDoorIdx < FigOfThisPlay.Count && (FigOfThisPlay[CallDoorIdx].FigId<3 || FigOfThisPlay[CallDoorIdx].arrived == true))
             {
-                if(FigOfThisPlay[CallDoorIdx].FigId != 0)
+                if(FigOfThisPlay[CallDoorIdx].FigId != 0 && FigOfThisPlay[CallDoorIdx].arrived == false)
                 {
                     int tmpId = FigOfThisPlay[CallDoorIdx].FigId;
                     Global.FigIdListOfScenes[Global.SceneName2Id[FigOfThisPlay[CallDoorIdx].SceneName]].Add(tmpId);

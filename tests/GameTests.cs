@@ -169,6 +169,10 @@ public class GameTests
         Find("Canvas").GetComponent<ButtonManager>().onClickStart("TMP_Sample");
         Assert.Equal("TMP_Sample", SceneManager.GetActiveScene().name);
         Assert.NotNull(Find("Canvas_Menu(Clone)/TimeoutBG"));
+        Player.Run("load Menu");
+        Click("StartBtn");
+        Assert.Equal("Scene03_主角卧室", SceneManager.GetActiveScene().name);
+        Assert.Single(SceneManager.GetSceneByName("DontDestroyOnLoad").GetRootGameObjects());
     }
 
     [Fact]
@@ -248,7 +252,7 @@ public class GameTests
         foreach (ProcessManager.CallDoorInfo guest in guests.Where(c => c.FigId != 0))
         {
             Assert.True(guest.arrived);
-            Assert.Contains(Global.FigIdListOfScenes.Values, list => list.Contains(guest.FigId));
+            Assert.Single(Global.FigIdListOfScenes.Values.SelectMany(list => list), id => id == guest.FigId);
         }
     }
 
