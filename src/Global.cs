@@ -52,6 +52,7 @@ public class Global
             "婚变之后_part3","婚变之后_part4","婚变之后_part5","婚变之后_part6", "婚变之后_part7","婚变之后_part8","婚变之后_part9", "E004-思想交锋1就业_2",
             "E005-思想交锋2催婚_1","E006-思想交锋3月亮更圆_1","E007-思想交锋4女性困境", "何碧", "何建安", "何建仁", "何建蓉", "何建秀", "何天舒", "钱昭笛"};
     public static Dictionary<string, int> ScenarioName2Id;
+    private static System.Random random = new System.Random();
     public static int actionPoint;
     public static int selfGratification = 10;
     public static int familyEvaluation = 10;
@@ -156,10 +157,9 @@ public class Global
             newEvent.EventType = int.Parse(validwords[ind++]);
             int tmpi = int.Parse(validwords[ind++]);
             // Picks one of tmpi candidate rooms; all candidates are still consumed so the cursor
-            // stays aligned. tmpi of 0 throws DivideByZeroException. A new Random per call,
-            // created in quick succession, can repeat seeds on older .NET runtimes, giving
-            // correlated picks.
-            int selSceIdx = new System.Random().Next() % tmpi;
+            // stays aligned. tmpi of 0 throws DivideByZeroException. One shared Random serves
+            // every pick, so picks made in quick succession do not repeat a seed.
+            int selSceIdx = random.Next() % tmpi;
             for (int i2 = 0; i2 < tmpi; i2++)
             {
                 string sce = validwords[ind++];
@@ -184,7 +184,7 @@ public class Global
                 for (int i2 = 0; i2 < newEvent.FigNum; i2++)
                 {
                     int tp = int.Parse(validwords[ind++]);
-                    int selFigIdx = new System.Random().Next() % tp;
+                    int selFigIdx = random.Next() % tp;
                     for (int i3 = 0; i3 < tp; i3++)
                     {
                         string fig = validwords[ind++];
