@@ -14,7 +14,7 @@ public class AlbumButtonManager : MonoBehaviour
     /// </summary>
     public void onslider1()
     {
-        gameObject.GetComponent<Slider>().value = (float)Global.Figures[1].appreciation;
+        gameObject.GetComponent<Slider>().value = Global.Figures[1].appreciation;
 
     }
     /// <summary>
@@ -26,7 +26,7 @@ public class AlbumButtonManager : MonoBehaviour
     }
     public void onslider2()
     {
-        gameObject.GetComponent<Slider>().value = (float)Global.Figures[2].appreciation;
+        gameObject.GetComponent<Slider>().value = Global.Figures[2].appreciation;
 
     }
     public void oncount2()
@@ -35,7 +35,7 @@ public class AlbumButtonManager : MonoBehaviour
     }
     public void onslider3()
     {
-        gameObject.GetComponent<Slider>().value = (float)Global.Figures[3].appreciation;
+        gameObject.GetComponent<Slider>().value = Global.Figures[3].appreciation;
 
     }
     public void oncount3()
@@ -44,7 +44,7 @@ public class AlbumButtonManager : MonoBehaviour
     }
     public void onslider4()
     {
-        gameObject.GetComponent<Slider>().value = (float)Global.Figures[4].appreciation;
+        gameObject.GetComponent<Slider>().value = Global.Figures[4].appreciation;
 
     }
     public void oncount4()
@@ -53,7 +53,7 @@ public class AlbumButtonManager : MonoBehaviour
     }
     public void onslider5()
     {
-        gameObject.GetComponent<Slider>().value = (float)Global.Figures[5].appreciation;
+        gameObject.GetComponent<Slider>().value = Global.Figures[5].appreciation;
 
     }
     public void oncount5()
@@ -62,7 +62,7 @@ public class AlbumButtonManager : MonoBehaviour
     }
     public void onslider6()
     {
-        gameObject.GetComponent<Slider>().value = (float)Global.Figures[6].appreciation;
+        gameObject.GetComponent<Slider>().value = Global.Figures[6].appreciation;
 
     }
     public void oncount6()
@@ -71,7 +71,7 @@ public class AlbumButtonManager : MonoBehaviour
     }
     public void onslider7()
     {
-        gameObject.GetComponent<Slider>().value = (float)Global.Figures[7].appreciation;
+        gameObject.GetComponent<Slider>().value = Global.Figures[7].appreciation;
 
     }
     public void oncount7()
@@ -80,7 +80,7 @@ public class AlbumButtonManager : MonoBehaviour
     }
     public void onslider8()
     {
-        gameObject.GetComponent<Slider>().value = (float)Global.Figures[8].appreciation;
+        gameObject.GetComponent<Slider>().value = Global.Figures[8].appreciation;
 
     }
     public void oncount8()
@@ -89,7 +89,7 @@ public class AlbumButtonManager : MonoBehaviour
     }
     public void onslider9()
     {
-        gameObject.GetComponent<Slider>().value = (float)Global.Figures[9].appreciation;
+        gameObject.GetComponent<Slider>().value = Global.Figures[9].appreciation;
 
     }
     public void oncount9()
@@ -98,7 +98,7 @@ public class AlbumButtonManager : MonoBehaviour
     }
     public void onslider10()
     {
-        gameObject.GetComponent<Slider>().value = (float)Global.Figures[10].appreciation;
+        gameObject.GetComponent<Slider>().value = Global.Figures[10].appreciation;
 
     }
     public void oncount10()
@@ -107,7 +107,7 @@ public class AlbumButtonManager : MonoBehaviour
     }
     public void onslider11()
     {
-        gameObject.GetComponent<Slider>().value = (float)Global.Figures[11].appreciation;
+        gameObject.GetComponent<Slider>().value = Global.Figures[11].appreciation;
 
     }
     public void oncount11()
@@ -116,7 +116,7 @@ public class AlbumButtonManager : MonoBehaviour
     }
     public void onslider12()
     {
-        gameObject.GetComponent<Slider>().value = (float)Global.Figures[12].appreciation;
+        gameObject.GetComponent<Slider>().value = Global.Figures[12].appreciation;
 
     }
     public void oncount12()

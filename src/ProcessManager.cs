@@ -112,7 +112,7 @@ public class ProcessManager : MonoBehaviour
         // the greeting frame is clicked.
         foreach(var tmp in arrowList)
         {
-            tmp.gameObject.SetActive(false);
+            tmp.SetActive(false);
         }
         GameObject.Destroy(DoorBell);
         foreach (var tmp in FiguresInScene)
@@ -120,9 +120,9 @@ public class ProcessManager : MonoBehaviour
             GameObject.Destroy(tmp);
         }
         FiguresInScene.Clear();
-        foreach (var tmp in GameObject.Find("Signs").transform)
+        foreach (Transform tmp in GameObject.Find("Signs").transform)
         {
-            GameObject.Destroy(((Transform)tmp).gameObject);
+            GameObject.Destroy(tmp.gameObject);
         }
         GameObject figurePrefab = Resources.Load<GameObject>("Prefabs/Figures/" + Global.FigureFilename[0]);
         Me = Instantiate(figurePrefab);
@@ -292,11 +292,11 @@ public class ProcessManager : MonoBehaviour
         }
         foreach (var tmp in arrowList) 
         {
-            tmp.gameObject.SetActive(false);
+            tmp.SetActive(false);
         }
-        foreach (var tmp in GameObject.Find("Signs").transform)
+        foreach (Transform tmp in GameObject.Find("Signs").transform)
         {
-            GameObject.Destroy(((Transform)tmp).gameObject);
+            GameObject.Destroy(tmp.gameObject);
         }
         for(int i=0; i<FiguresInScene.Count; i++)
         {
@@ -746,9 +746,9 @@ public class ProcessManager : MonoBehaviour
         }
         GameObject arrows = GameObject.Find("Arrows");
         arrowList = new List<GameObject>();
-        foreach (var tmp in arrows.transform)
+        foreach (Transform tmp in arrows.transform)
         {
-            arrowList.Add(((Transform)tmp).gameObject);
+            arrowList.Add(tmp.gameObject);
         }
         FiguresInScene = new List<GameObject>();
         Layout();

@@ -116,7 +116,7 @@ public class ProcessManager_2 : MonoBehaviour
 
         foreach(GameObject t in arrowList) 
         {
-            t.gameObject.SetActive(false);      
+            t.SetActive(false);      
         }
         foreach (Transform item in GameObject.Find("Signs").transform)
         {

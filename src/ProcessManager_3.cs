@@ -296,7 +296,7 @@ public class ProcessManager_3 : MonoBehaviour
 			image.transform.SetParent(GameObject.Find("Figures").transform);
 			// Spreads N figures evenly over a 1300-unit width centred on the parent. For example,
 			// with N = 3, slot i gets x = 1300 * ((i + 1) / 4 - 0.5), which gives -325, 0 and 325.
-			Vector3 image_offset = new Vector3((float)(1300f*((i+1f)/(Global.FigIdListOfScenes[3].Count+1f)-0.5f)), -100, 0);
+			Vector3 image_offset = new Vector3(1300f*((i+1f)/(Global.FigIdListOfScenes[3].Count+1f)-0.5f), -100, 0);
 			image.transform.position =  GameObject.Find("Figures").transform.position + image_offset;
 
 			// 载入标签
@@ -330,7 +330,7 @@ public class ProcessManager_3 : MonoBehaviour
                     Sign.transform.localScale = new Vector3(0.75f,0.75f,0.75f);
                     // Same spacing as the figures but shifted 100 units right, and placed relative
                     // to Canvas rather than Figures.
-                    Vector3 Sign_offset = new Vector3((float)(100f+1300f*((i+1f)/(Global.FigIdListOfScenes[3].Count+1f)-0.5f)), 300, 0);
+                    Vector3 Sign_offset = new Vector3(100f+1300f*((i+1f)/(Global.FigIdListOfScenes[3].Count+1f)-0.5f), 300, 0);
                     Sign.transform.position =  GameObject.Find("Canvas").transform.position + Sign_offset;
 
                     Sign.AddComponent<Button>();
@@ -359,7 +359,7 @@ public class ProcessManager_3 : MonoBehaviour
         // re-enables the arrows and rebuilds everything through Layout.
         foreach(GameObject obj in arrowList)
         {
-            obj.gameObject.SetActive(false);
+            obj.SetActive(false);
         }
         foreach(Transform child in GameObject.Find("Signs").transform)
         {
@@ -652,10 +652,10 @@ public class ProcessManager_3 : MonoBehaviour
         // Stat deltas come from para[1..]; updateData must run before progCot is reassigned, or
         // the deltas of the next instruction would be applied.
         Global.selfGratification += Global.Events[currentEvent].Instructs[progCot].para[1];
-        GameObject.Find("SelfGratification/Slider").GetComponent<Slider>().value = (float)Global.selfGratification;
+        GameObject.Find("SelfGratification/Slider").GetComponent<Slider>().value = Global.selfGratification;
         GameObject.Find("SelfGratification/SelfValue").GetComponent<Text>().text = Global.selfGratification.ToString();
         Global.familyEvaluation += Global.Events[currentEvent].Instructs[progCot].para[2];
-        GameObject.Find("FamilyEvaluation/Slider").GetComponent<Slider>().value = (float)Global.familyEvaluation;
+        GameObject.Find("FamilyEvaluation/Slider").GetComponent<Slider>().value = Global.familyEvaluation;
         GameObject.Find("FamilyEvaluation/FamilyValue").GetComponent<Text>().text = Global.familyEvaluation.ToString();
 
         // Figure 0 is skipped, so para[i + 2] for i = 1 up to FigNum - 1 lines up with figure

@@ -84,7 +84,7 @@ public class ProcessManager_4 : MonoBehaviour
         // the arrows back on and calls Layout again.
         foreach(GameObject aObj in arrowList)
         {
-            aObj.gameObject.SetActive(false);
+            aObj.SetActive(false);
         }
 
         foreach (Transform child in GameObject.Find("Signs").transform) {
@@ -151,7 +151,7 @@ public class ProcessManager_4 : MonoBehaviour
             }
             );
         GameObject me = Resources.Load<GameObject>("Prefabs/Figures/" + Global.FigureFilename[0]);
-        Me = Instantiate(me) as GameObject;
+        Me = Instantiate(me);
         Me.name = "Me";
         Me.transform.SetParent(GameObject.Find("Figures").transform);
         Me.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
@@ -161,7 +161,7 @@ public class ProcessManager_4 : MonoBehaviour
         // is the player, shown on the right.
         GameObject npc = Resources.Load<GameObject>("Prefabs/Figures/" + Global.FigureFilename[Global.Events[currentEvent].FiguresConcern[1]]);
         NPC = new List<GameObject>();
-        GameObject npcTemp = Instantiate(npc) as GameObject;
+        GameObject npcTemp = Instantiate(npc);
         npcTemp.name = Global.FigureName[Global.Events[currentEvent].FiguresConcern[1]];
         npcTemp.transform.SetParent(GameObject.Find("Figures").transform);
         npcTemp.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
@@ -186,7 +186,7 @@ public class ProcessManager_4 : MonoBehaviour
                 GameObject npc = Resources.Load<GameObject>("Prefabs/Figures/" +
                         Global.FigureFilename[Global.FigureName2Id[Global.Events[currentEvent].Instructs[progCot].para1]]);
                 NPC = new List<GameObject>();
-                GameObject npcTemp = Instantiate(npc) as GameObject;
+                GameObject npcTemp = Instantiate(npc);
                 npcTemp.name = Global.Events[currentEvent].Instructs[progCot].para1;
                 npcTemp.transform.SetParent(GameObject.Find("Figures").transform);
                 npcTemp.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
@@ -383,11 +383,11 @@ public class ProcessManager_4 : MonoBehaviour
         // para[1] and para[2] are added to the two global stats, and para[i + 2] to the
         // appreciation of FiguresConcern[i] for i from 1, so para[3] goes to the opposite figure.
         Global.selfGratification += Global.Events[currentEvent].Instructs[progCot].para[1];
-        GameObject.Find("SelfGratification/Slider").GetComponent<Slider>().value = (float)Global.selfGratification;
+        GameObject.Find("SelfGratification/Slider").GetComponent<Slider>().value = Global.selfGratification;
         GameObject.Find("SelfGratification/SelfValue").GetComponent<Text>().text = Global.selfGratification.ToString();
 
         Global.familyEvaluation += Global.Events[currentEvent].Instructs[progCot].para[2];
-        GameObject.Find("FamilyEvaluation/Slider").GetComponent<Slider>().value = (float)Global.familyEvaluation;
+        GameObject.Find("FamilyEvaluation/Slider").GetComponent<Slider>().value = Global.familyEvaluation;
         GameObject.Find("FamilyEvaluation/FamilyValue").GetComponent<Text>().text = Global.familyEvaluation.ToString();
 
         for (int i = 1; i < Global.Events[currentEvent].FigNum; i++)

@@ -87,7 +87,7 @@ public class ProcessManager_5 : MonoBehaviour
     {
         foreach (GameObject arr in arrowList)
         {
-            arr.gameObject.SetActive(false);
+            arr.SetActive(false);
         }
         foreach(Transform t in GameObject.Find("Signs").transform)
         {
@@ -104,9 +104,9 @@ public class ProcessManager_5 : MonoBehaviour
         // Dialogue always starts at instruction 1.
         progCot = 1;
         Stage = STAGE.Dialogue;
-        Object dgl = Resources.Load<GameObject>("Prefabs/DialogueFrame");
+        GameObject dgl = Resources.Load<GameObject>("Prefabs/DialogueFrame");
 
-        Dialogue = Instantiate(dgl) as GameObject;
+        Dialogue = Instantiate(dgl);
         Dialogue.name = "Dialogue";
         Dialogue.transform.SetParent(GameObject.Find("DialogueSections").transform);
 
@@ -158,7 +158,7 @@ public class ProcessManager_5 : MonoBehaviour
         });
 
         GameObject me = Resources.Load<GameObject>("Prefabs/Figures/" + Global.FigureFilename[0]);
-        Me = Instantiate(me) as GameObject;
+        Me = Instantiate(me);
         Me.name = "Me";
         Me.transform.SetParent(GameObject.Find("Figures").transform);
         Me.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
@@ -169,7 +169,7 @@ public class ProcessManager_5 : MonoBehaviour
         // concerned figures.
         GameObject npc = Resources.Load<GameObject>("Prefabs/Figures/" + Global.FigureFilename[Global.Events[currentEvent].FiguresConcern[1]]);
         NPC = new List<GameObject>();
-        GameObject orinpc = Instantiate(npc) as GameObject;
+        GameObject orinpc = Instantiate(npc);
         orinpc.name = Global.FigureName[Global.Events[currentEvent].FiguresConcern[1]];
         orinpc.transform.SetParent(GameObject.Find("Figures").transform);
         orinpc.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
@@ -196,7 +196,7 @@ public class ProcessManager_5 : MonoBehaviour
                 NPC.Clear();
                 GameObject npc = Resources.Load<GameObject>("Prefabs/Figures/" + Global.FigureFilename[Global.FigureName2Id[Global.Events[currentEvent].Instructs[progCot].para1]]); //加载对话对象的prefab
                 NPC = new List<GameObject>();
-                GameObject orinpc = Instantiate(npc) as GameObject;
+                GameObject orinpc = Instantiate(npc);
                 orinpc.name = Global.Events[currentEvent].Instructs[progCot].para1;
                 orinpc.transform.SetParent(GameObject.Find("Figures").transform);
                 orinpc.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
@@ -227,8 +227,8 @@ public class ProcessManager_5 : MonoBehaviour
             }
             SelectButton.Clear();
 
-            Object dgl = Resources.Load<GameObject>("Prefabs/DialogueFrame");
-            Dialogue = Instantiate(dgl) as GameObject;
+            GameObject dgl = Resources.Load<GameObject>("Prefabs/DialogueFrame");
+            Dialogue = Instantiate(dgl);
 
             Dialogue.name = "Dialogue";
             Dialogue.transform.SetParent(GameObject.Find("DialogueSections").transform);
@@ -304,7 +304,7 @@ public class ProcessManager_5 : MonoBehaviour
         Destroy(Dialogue);
         SelectButton = new List<GameObject>();
         int optionCount = Global.Events[currentEvent].Instructs[progCot].para[0];
-        Object btn = Resources.Load<GameObject>("Prefabs/Choose");
+        GameObject btn = Resources.Load<GameObject>("Prefabs/Choose");
         for(int i = 0; i < optionCount; i = i + 1)
         {
             int tmpI = Global.Events[currentEvent].Instructs[progCot].para[1 + i];
@@ -349,7 +349,7 @@ public class ProcessManager_5 : MonoBehaviour
                     continue;
                 }
             }
-            GameObject choice = Instantiate(btn) as GameObject;
+            GameObject choice = Instantiate(btn);
             choice.name = "Btn" + i.ToString();
             choice.transform.SetParent(GameObject.Find("DialogueSections").transform);
             choice.transform.localScale = new Vector3(1, 1, 1);
@@ -372,7 +372,7 @@ public class ProcessManager_5 : MonoBehaviour
         {
             // Stacks buttons 170 apart, centred on "DialogueSections". With 3 buttons the y
             // offsets are 255, 85 and -85.
-            Vector3 offset = new Vector3(0f, ((Vector3.one * SelectButton.Count / 2f).y - i) * 170f, 0f);
+            Vector3 offset = new Vector3(0f, (SelectButton.Count / 2f - i) * 170f, 0f);
             SelectButton[i].transform.position = GameObject.Find("DialogueSections").transform.position + offset;
         }
         Stage = STAGE.Select;
@@ -490,7 +490,7 @@ public class ProcessManager_5 : MonoBehaviour
 
         foreach (GameObject arr in arrowList)
         {
-            arr.gameObject.SetActive(true);
+            arr.SetActive(true);
         }
 
         Layout();

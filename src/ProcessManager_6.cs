@@ -79,7 +79,7 @@ public class ProcessManager_6 : MonoBehaviour
         // Arrows stay hidden for the whole dialogue; DialogueEnd shows them again.
         foreach (GameObject g in arrowList)
         {
-            g.gameObject.SetActive(false);
+            g.SetActive(false);
         }
         // Destroy is deferred to the end of the frame, so removing children while iterating the
         // transform does not disturb the loop.
@@ -96,7 +96,7 @@ public class ProcessManager_6 : MonoBehaviour
         progCot = 1;
         Stage = STAGE.Dialogue;
          GameObject initDialogue = (GameObject)Resources.Load("Prefabs/DialogueFrame");
-         Dialogue = (GameObject)Instantiate(initDialogue);
+         Dialogue = Instantiate(initDialogue);
          Dialogue.name = "Dialogue";
          Dialogue.transform.SetParent (GameObject.Find ("DialogueSections").transform);
          Vector3 tmpOffset = new Vector3(0f, -350, 0);
@@ -149,7 +149,7 @@ public class ProcessManager_6 : MonoBehaviour
          });
          // Figure 0 is always shown as "Me" on the right, whoever the event concerns.
          GameObject Dad = (GameObject)Resources.Load("Prefabs/Figures/" + Global.FigureFilename[0]);
-         Me = (GameObject)Instantiate(Dad);
+         Me = Instantiate(Dad);
          Me.name = "Me";
          Me.transform.SetParent (GameObject.Find ("Figures").transform);
          Me.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
@@ -159,7 +159,7 @@ public class ProcessManager_6 : MonoBehaviour
          // left at the start.
          GameObject tmpPrefab = (GameObject)Resources.Load("Prefabs/Figures/" + Global.FigureFilename[Global.Events[currentEvent].FiguresConcern[1]]);
          NPC = new List<GameObject>();
-         GameObject tmpFig = (GameObject)Instantiate(tmpPrefab);
+         GameObject tmpFig = Instantiate(tmpPrefab);
          tmpFig.name = Global.FigureName[Global.Events[currentEvent].FiguresConcern[1]];
          tmpFig.transform.SetParent (GameObject.Find ("Figures").transform);
          tmpFig.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
@@ -185,7 +185,7 @@ public class ProcessManager_6 : MonoBehaviour
                 NPC.Clear();
                 GameObject tmpPrefab = (GameObject)Resources.Load("Prefabs/Figures/" + Global.FigureFilename[Global.FigureName2Id[Global.Events[currentEvent].Instructs[progCot].para1]]);
                      NPC = new List<GameObject>();
-                     GameObject tmpFig = (GameObject)Instantiate(tmpPrefab);
+                     GameObject tmpFig = Instantiate(tmpPrefab);
                      tmpFig.name = Global.Events[currentEvent].Instructs[progCot].para1;
                      tmpFig.transform.SetParent (GameObject.Find ("Figures").transform);
                      tmpFig.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
@@ -214,7 +214,7 @@ public class ProcessManager_6 : MonoBehaviour
             }
             SelectButton.Clear();
             GameObject initDialogue = (GameObject)Resources.Load("Prefabs/DialogueFrame");
-             Dialogue = (GameObject)Instantiate(initDialogue);
+             Dialogue = Instantiate(initDialogue);
              Dialogue.name = "Dialogue";
              Dialogue.transform.SetParent (GameObject.Find ("DialogueSections").transform);
              Dialogue.transform.localScale = new Vector3(1f, 1f, 1f);
@@ -311,7 +311,7 @@ public class ProcessManager_6 : MonoBehaviour
                  }
                  if(!flag) continue;
              }
-             GameObject chooseButton = (GameObject)Instantiate(initButton);
+             GameObject chooseButton = Instantiate(initButton);
              // Names keep the original option index, so skipped options leave gaps such as Btn0,
              // Btn2.
              chooseButton.name = "Btn" + i;
