@@ -129,8 +129,7 @@ public class Global
         {
             // Duplicate names in ScenarioFilename make Add throw ArgumentException.
             ScenarioName2Id.Add(ScenarioFilename[i], i);
-            Event newEvent;
-            newEvent = new Event();
+            Event newEvent = new Event();
             newEvent.EventName = ScenarioFilename[i];
             Debug.Log("Scenario/" + ScenarioFilename[i] + ".txt");
             // Resources.Load returns null for a missing asset, and the next line then throws.
@@ -149,7 +148,7 @@ public class Global
             foreach (string s in words)
             {
                 Debug.Log(s);
-            };
+            }
             // ind is a single cursor through the tokens; each section consumes an exact count, so
             // one missing or extra token shifts every later field and usually ends in
             // FormatException or ArgumentOutOfRangeException.
@@ -231,8 +230,7 @@ public class Global
                 Debug.Log(newEvent.EventName + i1.ToString());
                 // Skips the token before each op without parsing it.
                 ind++;
-                Instruct newInstruct;
-                newInstruct = new Instruct();
+                Instruct newInstruct = new Instruct();
                 Debug.Log(validwords[ind]);
                 newInstruct.op = int.Parse(validwords[ind++]);
                 newInstruct.para = new List<int>();

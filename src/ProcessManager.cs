@@ -44,8 +44,7 @@ public class ProcessManager : MonoBehaviour
     /// </summary>
     private void Greeting(int fid)
     {
-        int route;
-        if ((route = Array.IndexOf(Global.ScenarioFilename, Global.Figures[fid].name)) != -1)
+        if (Array.IndexOf(Global.ScenarioFilename, Global.Figures[fid].name) != -1)
         {
             if ( (Global.Figures[fid].name == "何碧") || (Global.Figures[fid].name=="何建霓")) 
             {
@@ -540,8 +539,7 @@ public class ProcessManager : MonoBehaviour
                 progCot = Global.Events[currentEvent].Instructs[nextInstruct].para[0];
                 updateDialogue();
             });
-            int nextIns = Global.Events[currentEvent].Instructs[progCot].para[1 + i];
-            select.transform.Find("ChooseText1").GetComponent<Text>().text = Global.Events[currentEvent].Instructs[nextIns].text;
+            select.transform.Find("ChooseText1").GetComponent<Text>().text = Global.Events[currentEvent].Instructs[tmp1].text;
             SelectButton.Add(select);
         }
         for (int i = 0; i < SelectButton.Count; i++)

@@ -63,8 +63,7 @@ public class ProcessManager_2 : MonoBehaviour
             Debug.Log("1:" + Global.Figures[figId].currentEventId.ToString() + " 2:" + Global.Figures[figId].Events.Count.ToString());
             // A figure whose currentEventId has run past its Events list has nothing left to
             // start, so it gets no marker.
-            if (Global.Figures[figId].currentEventId >= Global.Figures[figId].Events.Count) { }
-            else
+            if (Global.Figures[figId].currentEventId < Global.Figures[figId].Events.Count)
             {
                 bool flag = true;
                 eventId = Global.Figures[figId].Events[Global.Figures[figId].currentEventId];
@@ -368,8 +367,7 @@ public class ProcessManager_2 : MonoBehaviour
 
                 updateDialogue();
             });
-            var txt = Global.Events[currentEvent].Instructs[progCot].para[1 + i];
-            tmp.transform.Find("ChooseText1").GetComponent<Text>().text = Global.Events[currentEvent].Instructs[txt].text;
+            tmp.transform.Find("ChooseText1").GetComponent<Text>().text = Global.Events[currentEvent].Instructs[t].text;
             SelectButton.Add(tmp);
         }
 

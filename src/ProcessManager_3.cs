@@ -631,8 +631,7 @@ public class ProcessManager_3 : MonoBehaviour
                 updateDialogue();
             });
             
-            int selectedId = Global.Events[currentEvent].Instructs[progCot].para[1+i];
-            button.transform.Find("ChooseText1").GetComponent<Text>().text = Global.Events[currentEvent].Instructs[selectedId].text;
+            button.transform.Find("ChooseText1").GetComponent<Text>().text = Global.Events[currentEvent].Instructs[nextPara].text;
             SelectButton.Add(button);
         }
         // Only the buttons that passed their conditions are laid out, so hidden choices leave no

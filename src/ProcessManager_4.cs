@@ -321,11 +321,8 @@ public class ProcessManager_4 : MonoBehaviour
                 // so on for figNum - 1 figures.
                 for (int j = 2; j < 2 + figNum - 1; j++)
                 {
-                    int num1 = temporary[j * 2 + 2];
-                    int num2 = Global.Figures[Global.Events[currentEvent].FiguresConcern[j - 1]].appreciation;
-                    int num3 = temporary[j * 2 + 3];
-                    if (num1 > num2 ||
-                        num2 > num3)
+                    if (temporary[j * 2 + 2] > Global.Figures[Global.Events[currentEvent].FiguresConcern[j - 1]].appreciation ||
+                        Global.Figures[Global.Events[currentEvent].FiguresConcern[j - 1]].appreciation > temporary[j * 2 + 3])
                     {
                         ch = false;
                     }
@@ -363,9 +360,8 @@ public class ProcessManager_4 : MonoBehaviour
                     updateDialogue();
                 }
                 );
-            int p = Global.Events[currentEvent].Instructs[progCot].para[1 + i];
             btnTemp.transform.Find("ChooseText1").GetComponent<Text>().text =
-                Global.Events[currentEvent].Instructs[p].text;
+                Global.Events[currentEvent].Instructs[t].text;
             SelectButton.Add(btnTemp);
         }
 
@@ -414,9 +410,8 @@ public class ProcessManager_4 : MonoBehaviour
             }
             for (int i = 1; i < Global.Events[currentEvent].FigNum; i++)
             {
-                int va1 = Global.Events[currentEvent].EventsConcernsCondition[index][1 + i];
-                int va2 = Global.Figures[Global.Events[currentEvent].FiguresConcern[i]].appreciation;
-                if (va2 < va1)
+                if (Global.Figures[Global.Events[currentEvent].FiguresConcern[i]].appreciation <
+                    Global.Events[currentEvent].EventsConcernsCondition[index][1 + i])
                 {
                     ch = false;
                 }
@@ -424,8 +419,7 @@ public class ProcessManager_4 : MonoBehaviour
             if (ch)
             {
                 //参与下一事件
-                string scenename = Global.Events[currentEvent].EventsConcern[index];
-                int secEventId = Global.ScenarioName2Id[scenename];
+                int secEventId = Global.ScenarioName2Id[Global.Events[currentEvent].EventsConcern[index]];
                 int figId = Global.Events[currentEvent].FiguresConcern[1];
                 int figId2 = Global.Events[secEventId].FiguresConcern[1];
                 // Same lead figure: the follow-up goes on its own event list and the figure leaves

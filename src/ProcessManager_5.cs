@@ -364,8 +364,7 @@ public class ProcessManager_5 : MonoBehaviour
                 progCot = Global.Events[currentEvent].Instructs[tmpE4].para[0];
                 updateDialogue();
             });
-            int instructionId = Global.Events[currentEvent].Instructs[progCot].para[1 + i];
-            choice.transform.Find("ChooseText1").GetComponent<Text>().text = Global.Events[currentEvent].Instructs[instructionId].text;
+            choice.transform.Find("ChooseText1").GetComponent<Text>().text = Global.Events[currentEvent].Instructs[tmpI].text;
             SelectButton.Add(choice);
         }
         for(int i = 0; i < SelectButton.Count; i = i + 1)

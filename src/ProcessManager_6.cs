@@ -328,8 +328,7 @@ public class ProcessManager_6 : MonoBehaviour
                  progCot = Global.Events[currentEvent].Instructs[tmpId].para[0];
                  updateDialogue();
              });
-             int sheetId = Global.Events[currentEvent].Instructs[progCot].para[1+i];
-             chooseButton.transform.Find("ChooseText1").GetComponent<Text>().text = Global.Events[currentEvent].Instructs[sheetId].text;
+             chooseButton.transform.Find("ChooseText1").GetComponent<Text>().text = Global.Events[currentEvent].Instructs[instrId].text;
              SelectButton.Add(chooseButton);
          }
          for(int i = 0; i < SelectButton.Count; i++)
