@@ -16,11 +16,11 @@ public class DontDestroyMenu : MonoBehaviour
     //最后跳转下一个场景
     public void btn(string sceneName)
     {
-            AudioSource starAudio = GameObject.Find("StartBtn").GetComponent<AudioSource>();
-        if (starAudio != null)
+        AudioSource startAudio = GameObject.Find("StartBtn").GetComponent<AudioSource>();
+        if (startAudio != null)
         {
             Debug.Log("111");
-            starAudio.Play();
+            startAudio.Play();
         }
 
         if (!isHave)

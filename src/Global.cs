@@ -133,10 +133,10 @@ public class Global
             newEvent.EventName = ScenarioFilename[i];
             Debug.Log("Scenario/" + ScenarioFilename[i] + ".txt");
             // Resources.Load returns null for a missing asset, and the next line then throws.
-            TextAsset textass = Resources.Load<TextAsset>("Scenario/" + ScenarioFilename[i]);
+            TextAsset textAsset = Resources.Load<TextAsset>("Scenario/" + ScenarioFilename[i]);
             // Split() with no arguments splits on any whitespace, so consecutive spaces or
             // newlines yield empty strings, removed below; dialogue text can hold no whitespace.
-            string[] words = textass.text.Split();
+            string[] words = textAsset.text.Split();
             List<string> validwords = new List<string>();
             foreach (string word in words)
             {
@@ -154,12 +154,12 @@ public class Global
             // FormatException or ArgumentOutOfRangeException.
             int ind = 0;
             newEvent.EventType = int.Parse(validwords[ind++]);
-            int tmpi = int.Parse(validwords[ind++]);
-            // Picks one of tmpi candidate rooms; all candidates are still consumed so the cursor
-            // stays aligned. tmpi of 0 throws DivideByZeroException. One shared Random serves
+            int sceCount = int.Parse(validwords[ind++]);
+            // Picks one of sceCount candidate rooms; all candidates are still consumed so the cursor
+            // stays aligned. sceCount of 0 throws DivideByZeroException. One shared Random serves
             // every pick, so picks made in quick succession do not repeat a seed.
-            int selSceIdx = random.Next() % tmpi;
-            for (int i2 = 0; i2 < tmpi; i2++)
+            int selSceIdx = random.Next() % sceCount;
+            for (int i2 = 0; i2 < sceCount; i2++)
             {
                 string sce = validwords[ind++];
                 if (i2 == selSceIdx)

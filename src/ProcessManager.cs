@@ -132,13 +132,13 @@ public class ProcessManager : MonoBehaviour
         Me.transform.position = GameObject.Find("Figures").transform.position + pos0;
         GameObject figurePrefab2 = Resources.Load<GameObject>("Prefabs/Figures/" + Global.FigureFilename[fid]);
         NPC = new List<GameObject>();
-        GameObject lp = Instantiate(figurePrefab2);
-        lp.name = Global.Figures[fid].name;
-        lp.transform.SetParent(GameObject.Find("Figures").transform);
-        lp.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
+        GameObject npc = Instantiate(figurePrefab2);
+        npc.name = Global.Figures[fid].name;
+        npc.transform.SetParent(GameObject.Find("Figures").transform);
+        npc.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
         Vector3 pos1 = new Vector3(-450, -300, 0);
-        lp.transform.position = GameObject.Find("Figures").transform.position + pos1;
-        NPC.Add(lp);
+        npc.transform.position = GameObject.Find("Figures").transform.position + pos1;
+        NPC.Add(npc);
         GameObject dialoguePrefab = Resources.Load<GameObject>("Prefabs/DialogueFrame");
         Dialogue = Instantiate(dialoguePrefab);
         Dialogue.name = "Dialogue";
@@ -376,13 +376,13 @@ public class ProcessManager : MonoBehaviour
         // is skipped, and every event must list at least two figures.
         GameObject figurePrefab2 = Resources.Load<GameObject>("Prefabs/Figures/" + Global.FigureFilename[Global.Events[currentEvent].FiguresConcern[1]]);
         NPC = new List<GameObject>();
-        GameObject lp = Instantiate(figurePrefab2);
-        lp.name = Global.FigureName[Global.Events[currentEvent].FiguresConcern[1]];
-        lp.transform.SetParent(GameObject.Find("Figures").transform);
-        lp.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
+        GameObject npc = Instantiate(figurePrefab2);
+        npc.name = Global.FigureName[Global.Events[currentEvent].FiguresConcern[1]];
+        npc.transform.SetParent(GameObject.Find("Figures").transform);
+        npc.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
         Vector3 pos1 = new Vector3(-450, -300, 0);
-        lp.transform.position = GameObject.Find("Figures").transform.position + pos1;
-        NPC.Add(lp);
+        npc.transform.position = GameObject.Find("Figures").transform.position + pos1;
+        NPC.Add(npc);
     }
     private void updateDialogue()
     {
@@ -398,13 +398,13 @@ public class ProcessManager : MonoBehaviour
                 NPC.Clear();
                 GameObject figurePrefab = Resources.Load<GameObject>("Prefabs/Figures/" + Global.FigureFilename[Global.FigureName2Id[Global.Events[currentEvent].Instructs[progCot].para1]]);
                 NPC = new List<GameObject>();
-                GameObject lp = Instantiate(figurePrefab);
-                lp.name = Global.Events[currentEvent].Instructs[progCot].para1;
-                lp.transform.SetParent(GameObject.Find("Figures").transform);
-                lp.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
+                GameObject npc = Instantiate(figurePrefab);
+                npc.name = Global.Events[currentEvent].Instructs[progCot].para1;
+                npc.transform.SetParent(GameObject.Find("Figures").transform);
+                npc.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
                 Vector3 pos = new Vector3(-450, -300, 0);
-                lp.transform.position = GameObject.Find("Figures").transform.position + pos;
-                NPC.Add(lp);
+                npc.transform.position = GameObject.Find("Figures").transform.position + pos;
+                NPC.Add(npc);
             }
             if(Global.Events[currentEvent].Instructs[progCot].para1 == "0")
             {
@@ -603,21 +603,21 @@ public class ProcessManager : MonoBehaviour
                 {
                     Global.Figures[fid1].Events.Add(eid);
                     Global.FigIdListOfScenes[1].Remove(fid1);
-                    int tmpt = Global.Figures[fid1].currentEventId;
-                    int tmpt2 = Global.Figures[fid1].Events[tmpt];
-                    int tmpt3 = Global.SceneName2Id[Global.Events[tmpt2].SceneName];
-                    Global.FigIdListOfScenes[tmpt3].Add(fid1);
+                    int curId = Global.Figures[fid1].currentEventId;
+                    int curEvent = Global.Figures[fid1].Events[curId];
+                    int sceneId = Global.SceneName2Id[Global.Events[curEvent].SceneName];
+                    Global.FigIdListOfScenes[sceneId].Add(fid1);
                 }
                 else
                 {
                     Global.Figures[fid2].Events.Add(eid);
-                    int tmpt = Global.Figures[fid1].currentEventId;
-                    if (tmpt < Global.Figures[fid1].Events.Count)
+                    int curId = Global.Figures[fid1].currentEventId;
+                    if (curId < Global.Figures[fid1].Events.Count)
                     {
                         Global.FigIdListOfScenes[1].Remove(fid1);
-                        int tmpt2 = Global.Figures[fid1].Events[tmpt];
-                        int tmpt3 = Global.SceneName2Id[Global.Events[tmpt2].SceneName];
-                        Global.FigIdListOfScenes[tmpt3].Add(fid1);
+                        int curEvent = Global.Figures[fid1].Events[curId];
+                        int sceneId = Global.SceneName2Id[Global.Events[curEvent].SceneName];
+                        Global.FigIdListOfScenes[sceneId].Add(fid1);
                     }
                     // Scene ids 1 to 6 match the lists that Start creates. The follow-up figure is
                     // removed from all of them, so it appears in only one scene.
@@ -628,10 +628,10 @@ public class ProcessManager : MonoBehaviour
                             Global.FigIdListOfScenes[i].Remove(fid2);
                         }
                     }
-                    int tmpt1 = Global.Figures[fid2].currentEventId;
-                    int tmpt21 = Global.Figures[fid2].Events[tmpt1];
-                    int tmpt31 = Global.SceneName2Id[Global.Events[tmpt21].SceneName];
-                    Global.FigIdListOfScenes[tmpt31].Add(fid2);
+                    int curId2 = Global.Figures[fid2].currentEventId;
+                    int curEvent2 = Global.Figures[fid2].Events[curId2];
+                    int sceneId2 = Global.SceneName2Id[Global.Events[curEvent2].SceneName];
+                    Global.FigIdListOfScenes[sceneId2].Add(fid2);
                 }
             }
         }

@@ -181,9 +181,9 @@ public class ProcessManager_2 : MonoBehaviour
         Me.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
         Vector3 originalMePosition = new Vector3(450, -300, 0);
         Me.transform.position = GameObject.Find("Figures").transform.position + originalMePosition;
-        var FigtholPrefab = Resources.Load<GameObject>("Prefabs/Figures/" + Global.FigureFilename[Global.Events[currentEvent].FiguresConcern[1]]);
+        var NPCPrefab = Resources.Load<GameObject>("Prefabs/Figures/" + Global.FigureFilename[Global.Events[currentEvent].FiguresConcern[1]]);
         NPC = new List<GameObject>();
-        var Fig = Instantiate(FigtholPrefab);
+        var Fig = Instantiate(NPCPrefab);
         Fig.name = Global.FigureName[Global.Events[currentEvent].FiguresConcern[1]];
         Fig.transform.SetParent(GameObject.Find("Figures").transform);
         Fig.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
@@ -208,9 +208,9 @@ public class ProcessManager_2 : MonoBehaviour
                 {
                     Destroy(NPC[0]);
                     NPC.Clear();
-                    var FigtholPrefab = Resources.Load<GameObject>("Prefabs/Figures/" + Global.FigureFilename[Global.FigureName2Id[Global.Events[currentEvent].Instructs[progCot].para1]]);
+                    var NPCPrefab = Resources.Load<GameObject>("Prefabs/Figures/" + Global.FigureFilename[Global.FigureName2Id[Global.Events[currentEvent].Instructs[progCot].para1]]);
                     NPC = new List<GameObject>();
-                    var Fig = Instantiate(FigtholPrefab);
+                    var Fig = Instantiate(NPCPrefab);
                     Fig.name = Global.Events[currentEvent].Instructs[progCot].para1;
                     Fig.transform.SetParent(GameObject.Find("Figures").transform);
                     Fig.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
@@ -358,10 +358,10 @@ public class ProcessManager_2 : MonoBehaviour
             tmp.transform.localScale = new Vector3(1, 1, 1);
             // Copies i so each listener keeps its own option index rather than the final loop
             // value.
-            var obj = i;
+            var opt = i;
             tmp.GetComponent<Button>().onClick.AddListener(delegate ()
             {
-                int target = Global.Events[currentEvent].Instructs[progCot].para[1 + obj];
+                int target = Global.Events[currentEvent].Instructs[progCot].para[1 + opt];
                 // The chosen option instruction's para[0] is where dialogue resumes.
                 progCot = Global.Events[currentEvent].Instructs[target].para[0];
 
@@ -404,26 +404,26 @@ public class ProcessManager_2 : MonoBehaviour
     void DialogueEnd() 
     {
         // para[0] is 1-based; 0 means no follow-up event.
-        int eventId = Global.Events[currentEvent].Instructs[progCot].para[0] - 1;
-        if (eventId >= 0)
+        int index = Global.Events[currentEvent].Instructs[progCot].para[0] - 1;
+        if (index >= 0)
         {
             bool flag = true;
             // Both stats must be strictly above their thresholds, while appreciation only needs to
             // reach its own.
-            if (Global.selfGratification <= Global.Events[currentEvent].EventsConcernsCondition[eventId][0] || Global.familyEvaluation <= Global.Events[currentEvent].EventsConcernsCondition[eventId][1])
+            if (Global.selfGratification <= Global.Events[currentEvent].EventsConcernsCondition[index][0] || Global.familyEvaluation <= Global.Events[currentEvent].EventsConcernsCondition[index][1])
             {
                 flag = false;
             }
             for (int t = 1; t < Global.Events[currentEvent].FigNum; t++)
             {
-                if (Global.Figures[Global.Events[currentEvent].FiguresConcern[t]].appreciation < Global.Events[currentEvent].EventsConcernsCondition[eventId][1 + t])
+                if (Global.Figures[Global.Events[currentEvent].FiguresConcern[t]].appreciation < Global.Events[currentEvent].EventsConcernsCondition[index][1 + t])
                 {
                     flag = false;
                 }
             }
             if (flag)
             {
-                int id2 = Global.ScenarioName2Id[Global.Events[currentEvent].EventsConcern[eventId]];
+                int id2 = Global.ScenarioName2Id[Global.Events[currentEvent].EventsConcern[index]];
                 int figId1 = Global.Events[currentEvent].FiguresConcern[1];
                 int figId2 = Global.Events[id2].FiguresConcern[1];
                 // Same main figure: the follow-up joins its list and the figure moves to the scene
@@ -432,20 +432,20 @@ public class ProcessManager_2 : MonoBehaviour
                 {
                     Global.Figures[figId1].Events.Add(id2);
                     Global.FigIdListOfScenes[2].Remove(figId1);
-                    int ptr1 = Global.Figures[figId1].currentEventId;
-                    int ptr2 = Global.Figures[figId1].Events[ptr1];
-                    int Scene2 = Global.SceneName2Id[Global.Events[ptr2].SceneName];
-                    Global.FigIdListOfScenes[Scene2].Add(figId1);
+                    int curId = Global.Figures[figId1].currentEventId;
+                    int curEvent = Global.Figures[figId1].Events[curId];
+                    int sceneId = Global.SceneName2Id[Global.Events[curEvent].SceneName];
+                    Global.FigIdListOfScenes[sceneId].Add(figId1);
                 } 
                 else 
                 {
                     Global.Figures[figId2].Events.Add(id2);
-                    int ptr1 = Global.Figures[figId1].currentEventId;
-                    if(ptr1 < Global.Figures[figId1].Events.Count) {
+                    int curId = Global.Figures[figId1].currentEventId;
+                    if(curId < Global.Figures[figId1].Events.Count) {
                         Global.FigIdListOfScenes[2].Remove(figId1);
-                        int ptr2 = Global.Figures[figId1].Events[ptr1];
-                        int Scene2 = Global.SceneName2Id[Global.Events[ptr2].SceneName];
-                        Global.FigIdListOfScenes[Scene2].Add(figId1);
+                        int curEvent = Global.Figures[figId1].Events[curId];
+                        int sceneId = Global.SceneName2Id[Global.Events[curEvent].SceneName];
+                        Global.FigIdListOfScenes[sceneId].Add(figId1);
                     }
                     // Another figure: it is taken out of scenes 1 to 6 and put in the scene of its
                     // current event, and the old figure moves on only if it has events left.
@@ -454,10 +454,10 @@ public class ProcessManager_2 : MonoBehaviour
                             Global.FigIdListOfScenes[t].Remove(figId2);
                         }
                     }
-                    int ptr4 = Global.Figures[figId2].currentEventId;
-                    int ptr3 = Global.Figures[figId2].Events[ptr4];
-                    int Scene3 = Global.SceneName2Id[Global.Events[ptr3].SceneName];
-                    Global.FigIdListOfScenes[Scene3].Add(figId2);
+                    int curId2 = Global.Figures[figId2].currentEventId;
+                    int curEvent2 = Global.Figures[figId2].Events[curId2];
+                    int sceneId2 = Global.SceneName2Id[Global.Events[curEvent2].SceneName];
+                    Global.FigIdListOfScenes[sceneId2].Add(figId2);
                 }
             }   
         }

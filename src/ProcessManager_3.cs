@@ -565,7 +565,7 @@ public class ProcessManager_3 : MonoBehaviour
         Destroy(Dialogue);
         SelectButton = new List<GameObject>();
         int selectionNum = Global.Events[currentEvent].Instructs[progCot].para[0];
-        GameObject SelectButtton_obj = Resources.Load<GameObject>("Prefabs/Choose");
+        GameObject SelectButton_obj = Resources.Load<GameObject>("Prefabs/Choose");
         for(int i=0;i<selectionNum;i++)
         {
             int nextPara = Global.Events[currentEvent].Instructs[progCot].para[1+i];
@@ -615,7 +615,7 @@ public class ProcessManager_3 : MonoBehaviour
             }
 
 
-            GameObject button = Instantiate(SelectButtton_obj);
+            GameObject button = Instantiate(SelectButton_obj);
             button.name = "Btn" + i.ToString();
             button.transform.SetParent(GameObject.Find("DialogueSections").transform);
             button.transform.localScale = new Vector3(1f,1f,1f);
@@ -624,10 +624,10 @@ public class ProcessManager_3 : MonoBehaviour
             int currentId = i;
             button.GetComponent<Button>().onClick.AddListener(() => 
             {   
-                int event_id = Global.Events[currentEvent].Instructs[progCot].para[1+currentId];
+                int optionId = Global.Events[currentEvent].Instructs[progCot].para[1+currentId];
                 // Jumps to para[0] of the chosen op 4 instruction, its target line, rather than to
                 // the choice line itself.
-                progCot = Global.Events[currentEvent].Instructs[event_id].para[0];
+                progCot = Global.Events[currentEvent].Instructs[optionId].para[0];
                 updateDialogue();
             });
             
@@ -711,9 +711,9 @@ public class ProcessManager_3 : MonoBehaviour
 
                     Global.FigIdListOfScenes[3].Remove(figId1);
                     int curId1 = Global.Figures[figId1].currentEventId;
-                    int figId1Cnt = Global.Figures[figId1].Events[curId1];
-                    int sceneId_ProcessManager_1 = Global.SceneName2Id[Global.Events[figId1Cnt].SceneName];
-                    Global.FigIdListOfScenes[sceneId_ProcessManager_1].Add(figId1);
+                    int curEvent1 = Global.Figures[figId1].Events[curId1];
+                    int sceneId1 = Global.SceneName2Id[Global.Events[curEvent1].SceneName];
+                    Global.FigIdListOfScenes[sceneId1].Add(figId1);
                 }
                 else
                 {
@@ -726,9 +726,9 @@ public class ProcessManager_3 : MonoBehaviour
                     if(curId1<Global.Figures[figId1].Events.Count)
                     {
                         Global.FigIdListOfScenes[3].Remove(figId1);
-                        int figId1Cnt = Global.Figures[figId1].Events[curId1];
-                        int sceneId_ProcessManager_1 = Global.SceneName2Id[Global.Events[figId1Cnt].SceneName];
-                        Global.FigIdListOfScenes[sceneId_ProcessManager_1].Add(figId1);
+                        int curEvent1 = Global.Figures[figId1].Events[curId1];
+                        int sceneId1 = Global.SceneName2Id[Global.Events[curEvent1].SceneName];
+                        Global.FigIdListOfScenes[sceneId1].Add(figId1);
                     }
 
                     // 去除场景并推送
@@ -741,9 +741,9 @@ public class ProcessManager_3 : MonoBehaviour
                     }
                     
                     int curId2 = Global.Figures[figId2].currentEventId;
-                    int figId2Cnt = Global.Figures[figId2].Events[curId2];
-                    int sceneId_ProcessManager_2 = Global.SceneName2Id[Global.Events[figId2Cnt].SceneName];
-                    Global.FigIdListOfScenes[sceneId_ProcessManager_2].Add(figId2);
+                    int curEvent2 = Global.Figures[figId2].Events[curId2];
+                    int sceneId2 = Global.SceneName2Id[Global.Events[curEvent2].SceneName];
+                    Global.FigIdListOfScenes[sceneId2].Add(figId2);
                 }
             }
         }

@@ -300,29 +300,29 @@ public class ProcessManager_4 : MonoBehaviour
             if (Global.Events[currentEvent].Instructs[t].para[1] == 1)
             {
                 bool ch = true;
-                List<int> temporary = Global.Events[currentEvent].Instructs[t].para;
+                List<int> para = Global.Events[currentEvent].Instructs[t].para;
                 int figNum = Global.Events[currentEvent].FigNum;
                 int dataNum = Global.Events[currentEvent].DataConcernNum;
                 List<int> localdata = Global.Events[currentEvent].localData;
-                // Bounds are inclusive: with temporary[2] = 10 and temporary[3] = 50, values 10
+                // Bounds are inclusive: with para[2] = 10 and para[3] = 50, values 10
                 // through 50 pass.
-                if (temporary[2] > Global.selfGratification ||
-                    Global.selfGratification > temporary[3])
+                if (para[2] > Global.selfGratification ||
+                    Global.selfGratification > para[3])
                 {
                     ch = false;
                 }
-                if (temporary[4] > Global.familyEvaluation ||
-                    Global.familyEvaluation > temporary[5])
+                if (para[4] > Global.familyEvaluation ||
+                    Global.familyEvaluation > para[5])
                 {
                     ch = false;
                 }
-                // Condition pairs start at temporary[6]: index j*2+2 for j = 2 is 6, so figure
+                // Condition pairs start at para[6]: index j*2+2 for j = 2 is 6, so figure
                 // FiguresConcern[1] reads the range at 6 and 7, FiguresConcern[2] at 8 and 9, and
                 // so on for figNum - 1 figures.
                 for (int j = 2; j < 2 + figNum - 1; j++)
                 {
-                    if (temporary[j * 2 + 2] > Global.Figures[Global.Events[currentEvent].FiguresConcern[j - 1]].appreciation ||
-                        Global.Figures[Global.Events[currentEvent].FiguresConcern[j - 1]].appreciation > temporary[j * 2 + 3])
+                    if (para[j * 2 + 2] > Global.Figures[Global.Events[currentEvent].FiguresConcern[j - 1]].appreciation ||
+                        Global.Figures[Global.Events[currentEvent].FiguresConcern[j - 1]].appreciation > para[j * 2 + 3])
                     {
                         ch = false;
                     }
@@ -331,8 +331,8 @@ public class ProcessManager_4 : MonoBehaviour
                 // indexed by j, which starts at 2 + figNum - 1, not at 0.
                 for (int j = 2 + figNum - 1; j < 2 + figNum - 1 + dataNum; j++)
                 {
-                    if (temporary[j * 2 + 2] > localdata[j] ||
-                        localdata[j] > temporary[j * 2 + 3])
+                    if (para[j * 2 + 2] > localdata[j] ||
+                        localdata[j] > para[j * 2 + 3])
                     {
                         ch = false;
                     }
@@ -348,15 +348,15 @@ public class ProcessManager_4 : MonoBehaviour
             btnTemp.transform.localScale = new Vector3(1, 1, 1);
             // Copies i so each listener keeps its own index instead of sharing the loop variable's
             // final value.
-            int nt = i;
+            int opt = i;
             btnTemp.GetComponent<Button>().onClick.AddListener(
                 () =>
                 {
                     // progCot still points at the selection instruction when a button is clicked,
-                    // so para[1 + nt] finds that button's choice, whose para[0] is the next
+                    // so para[1 + opt] finds that button's choice, whose para[0] is the next
                     // instruction.
-                    int pid = Global.Events[currentEvent].Instructs[progCot].para[1 + nt];
-                    progCot = Global.Events[currentEvent].Instructs[pid].para[0];
+                    int optionId = Global.Events[currentEvent].Instructs[progCot].para[1 + opt];
+                    progCot = Global.Events[currentEvent].Instructs[optionId].para[0];
                     updateDialogue();
                 }
                 );

@@ -169,13 +169,13 @@ public class ProcessManager_5 : MonoBehaviour
         // concerned figures.
         GameObject npc = Resources.Load<GameObject>("Prefabs/Figures/" + Global.FigureFilename[Global.Events[currentEvent].FiguresConcern[1]]);
         NPC = new List<GameObject>();
-        GameObject orinpc = Instantiate(npc);
-        orinpc.name = Global.FigureName[Global.Events[currentEvent].FiguresConcern[1]];
-        orinpc.transform.SetParent(GameObject.Find("Figures").transform);
-        orinpc.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
+        GameObject npcFigure = Instantiate(npc);
+        npcFigure.name = Global.FigureName[Global.Events[currentEvent].FiguresConcern[1]];
+        npcFigure.transform.SetParent(GameObject.Find("Figures").transform);
+        npcFigure.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
         offset = new Vector3(-450f, -300f, 0f);
-        orinpc.transform.position = GameObject.Find("Figures").transform.position + offset;
-        NPC.Add(orinpc);
+        npcFigure.transform.position = GameObject.Find("Figures").transform.position + offset;
+        NPC.Add(npcFigure);
     }
 
 
@@ -196,13 +196,13 @@ public class ProcessManager_5 : MonoBehaviour
                 NPC.Clear();
                 GameObject npc = Resources.Load<GameObject>("Prefabs/Figures/" + Global.FigureFilename[Global.FigureName2Id[Global.Events[currentEvent].Instructs[progCot].para1]]); //加载对话对象的prefab
                 NPC = new List<GameObject>();
-                GameObject orinpc = Instantiate(npc);
-                orinpc.name = Global.Events[currentEvent].Instructs[progCot].para1;
-                orinpc.transform.SetParent(GameObject.Find("Figures").transform);
-                orinpc.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
+                GameObject npcFigure = Instantiate(npc);
+                npcFigure.name = Global.Events[currentEvent].Instructs[progCot].para1;
+                npcFigure.transform.SetParent(GameObject.Find("Figures").transform);
+                npcFigure.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
                 Vector3 offset = new Vector3(-450f, -300f, 0f);
-                orinpc.transform.position = GameObject.Find("Figures").transform.position + offset;
-                NPC.Add(orinpc);
+                npcFigure.transform.position = GameObject.Find("Figures").transform.position + offset;
+                NPC.Add(npcFigure);
             }
 
             if (Global.Events[currentEvent].Instructs[progCot].para1 == "0")
@@ -314,15 +314,15 @@ public class ProcessManager_5 : MonoBehaviour
             if (Global.Events[currentEvent].Instructs[tmpI].para[1] == 1)
             {
                 bool can = true;
-                var para1 = Global.Events[currentEvent].Instructs[tmpI].para;
+                var para = Global.Events[currentEvent].Instructs[tmpI].para;
                 int FigCount = Global.Events[currentEvent].FigNum;
                 int DataCount = Global.Events[currentEvent].DataConcernNum;
                 var localData = Global.Events[currentEvent].localData;
-                if(para1[2] > Global.selfGratification || Global.selfGratification > para1[3])
+                if(para[2] > Global.selfGratification || Global.selfGratification > para[3])
                 {
                     can = false;
                 }
-                if (para1[4] > Global.familyEvaluation || Global.familyEvaluation > para1[5])
+                if (para[4] > Global.familyEvaluation || Global.familyEvaluation > para[5])
                 {
                     can = false;
                 }
@@ -330,14 +330,14 @@ public class ProcessManager_5 : MonoBehaviour
                 // FiguresConcern[1] is read from para[6] and para[7].
                 for(int j = 2; j < 2 + FigCount-1; j = j + 1)
                 {
-                    if(para1[j*2 + 2] > Global.Figures[Global.Events[currentEvent].FiguresConcern[j - 1]].appreciation || Global.Figures[Global.Events[currentEvent].FiguresConcern[j - 1]].appreciation > para1[j*2 + 3])
+                    if(para[j*2 + 2] > Global.Figures[Global.Events[currentEvent].FiguresConcern[j - 1]].appreciation || Global.Figures[Global.Events[currentEvent].FiguresConcern[j - 1]].appreciation > para[j*2 + 3])
                     {
                         can = false;
                     }
                 }
                 for(int j = 2 + FigCount-1; j < 2 + FigCount - 1 + DataCount; j = j + 1)
                 {
-                    if (para1[j*2 + 2] > localData[j] || localData[j] > para1[j*2 + 3])
+                    if (para[j*2 + 2] > localData[j] || localData[j] > para[j*2 + 3])
                     {
                         can = false;
                     }
@@ -355,13 +355,13 @@ public class ProcessManager_5 : MonoBehaviour
             choice.transform.localScale = new Vector3(1, 1, 1);
             // This copy keeps each button's own option number, since the lambda would otherwise
             // see i's final value.
-            int tmpE4del = i;
+            int opt = i;
             choice.GetComponent<Button>().onClick.AddListener(() =>
             {
                 // The press re-reads the choice instruction at progCot, which stays unchanged
                 // until the jump below.
-                int tmpE4 = Global.Events[currentEvent].Instructs[progCot].para[1 + tmpE4del];
-                progCot = Global.Events[currentEvent].Instructs[tmpE4].para[0];
+                int optionId = Global.Events[currentEvent].Instructs[progCot].para[1 + opt];
+                progCot = Global.Events[currentEvent].Instructs[optionId].para[0];
                 updateDialogue();
             });
             choice.transform.Find("ChooseText1").GetComponent<Text>().text = Global.Events[currentEvent].Instructs[tmpI].text;
@@ -392,8 +392,8 @@ public class ProcessManager_5 : MonoBehaviour
         // Starts at 1, so FiguresConcern[0] never changes here.
         for(int i = 1; i < Global.Events[currentEvent].FigNum; i = i + 1)
         {
-            int FigNum = Global.Events[currentEvent].FiguresConcern[i];
-            Global.Figures[FigNum].appreciation += Global.Events[currentEvent].Instructs[progCot].para[i + 2];
+            int figId = Global.Events[currentEvent].FiguresConcern[i];
+            Global.Figures[figId].appreciation += Global.Events[currentEvent].Instructs[progCot].para[i + 2];
         }
     }
 
@@ -435,10 +435,10 @@ public class ProcessManager_5 : MonoBehaviour
                 {
                     Global.Figures[FigId1].Events.Add(nextScenarioId);
                     Global.FigIdListOfScenes[5].Remove(FigId1);
-                    int iii = Global.Figures[FigId1].currentEventId;
-                    int ooo =Global.Figures[FigId1].Events[iii];
-                    int ppp = Global.SceneName2Id[Global.Events[ooo].SceneName];
-                    Global.FigIdListOfScenes[ppp].Add(FigId1);
+                    int curId = Global.Figures[FigId1].currentEventId;
+                    int curEvent =Global.Figures[FigId1].Events[curId];
+                    int sceneId = Global.SceneName2Id[Global.Events[curEvent].SceneName];
+                    Global.FigIdListOfScenes[sceneId].Add(FigId1);
 
                 }
                 else
@@ -447,13 +447,13 @@ public class ProcessManager_5 : MonoBehaviour
                     // current event. The first figure leaves this room only if it still has events
                     // left.
                     Global.Figures[FigId2].Events.Add(nextScenarioId);
-                    int iii = Global.Figures[FigId1].currentEventId;
-                    if (iii<Global.Figures[FigId1].Events.Count)
+                    int curId = Global.Figures[FigId1].currentEventId;
+                    if (curId<Global.Figures[FigId1].Events.Count)
                     {
                         Global.FigIdListOfScenes[5].Remove(FigId1);
-                        int ooo = Global.Figures[FigId1].Events[iii];
-                        int ppp = Global.SceneName2Id[Global.Events[ooo].SceneName];
-                        Global.FigIdListOfScenes[ppp].Add(FigId1);
+                        int curEvent = Global.Figures[FigId1].Events[curId];
+                        int sceneId = Global.SceneName2Id[Global.Events[curEvent].SceneName];
+                        Global.FigIdListOfScenes[sceneId].Add(FigId1);
                         
                     }
                     // Removes the partner from rooms 1 to 6 before adding it, so it never appears
@@ -465,10 +465,10 @@ public class ProcessManager_5 : MonoBehaviour
                             Global.FigIdListOfScenes[i].Remove(FigId2);
                         }
                     }
-                    int jjj = Global.Figures[FigId2].currentEventId;
-                    int kkk = Global.Figures[FigId2].Events[jjj];
-                    int lll = Global.SceneName2Id[Global.Events[kkk].SceneName];
-                    Global.FigIdListOfScenes[lll].Add(FigId2);
+                    int curId2 = Global.Figures[FigId2].currentEventId;
+                    int curEvent2 = Global.Figures[FigId2].Events[curId2];
+                    int sceneId2 = Global.SceneName2Id[Global.Events[curEvent2].SceneName];
+                    Global.FigIdListOfScenes[sceneId2].Add(FigId2);
                     
                 }
             }

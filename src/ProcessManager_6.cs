@@ -148,8 +148,8 @@ public class ProcessManager_6 : MonoBehaviour
              }
          });
          // Figure 0 is always shown as "Me" on the right, whoever the event concerns.
-         GameObject Dad = (GameObject)Resources.Load("Prefabs/Figures/" + Global.FigureFilename[0]);
-         Me = Instantiate(Dad);
+         GameObject mePrefab = (GameObject)Resources.Load("Prefabs/Figures/" + Global.FigureFilename[0]);
+         Me = Instantiate(mePrefab);
          Me.name = "Me";
          Me.transform.SetParent (GameObject.Find ("Figures").transform);
          Me.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
@@ -319,12 +319,12 @@ public class ProcessManager_6 : MonoBehaviour
              chooseButton.transform.localScale = new Vector3(1f, 1f, 1f);
              // A C# for-loop variable is shared by all closures, so each button captures its own
              // copy of i.
-             int tmpEventNum = i;
+             int opt = i;
              chooseButton.GetComponent<Button>().onClick.AddListener(()=>
              {
                  // Resolved at click time; progCot still points at the choice instruction because
                  // nothing advances it while the buttons are shown.
-                 int tmpId = Global.Events[currentEvent].Instructs[progCot].para[1+tmpEventNum];
+                 int tmpId = Global.Events[currentEvent].Instructs[progCot].para[1+opt];
                  progCot = Global.Events[currentEvent].Instructs[tmpId].para[0];
                  updateDialogue();
              });
