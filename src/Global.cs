@@ -98,13 +98,12 @@ public class Global
     }
 
     /// <summary>
-    /// Rebuilds all 13 figures from the parallel arrays, discarding any earlier appreciation; the
-    /// loop bound must track the array lengths.
+    /// Rebuilds all 13 figures from the parallel arrays, discarding any earlier appreciation.
     /// </summary>
     public static void initializeFigures()
     {
         Figures = new List<Figure>();
-        for (int i = 0; i < 13; i++)
+        for (int i = 0; i < FigureName.Length; i++)
         {
             Figure newFig = new Figure();
             newFig.name = FigureName[i];
@@ -155,9 +154,9 @@ public class Global
             int ind = 0;
             newEvent.EventType = int.Parse(validwords[ind++]);
             int sceCount = int.Parse(validwords[ind++]);
-            // Picks one of sceCount candidate rooms; all candidates are still consumed so the cursor
-            // stays aligned. sceCount of 0 throws DivideByZeroException. One shared Random serves
-            // every pick, so picks made in quick succession do not repeat a seed.
+            // Picks one of sceCount candidate rooms; all candidates are still consumed so the
+            // cursor stays aligned. sceCount of 0 throws DivideByZeroException. One shared Random
+            // serves every pick, so picks made in quick succession do not repeat a seed.
             int selSceIdx = random.Next() % sceCount;
             for (int i2 = 0; i2 < sceCount; i2++)
             {
