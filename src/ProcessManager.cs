@@ -188,15 +188,11 @@ public class ProcessManager : MonoBehaviour
     }
     private void Layout() 
     {
-        // Advances CallDoorIdx past entries already marked arrived, for example by a group event.
-        // Ids below 3 never ring the bell: they are placed at once, and id 0 is only marked
-        // arrived because it is the player's own figure. Arrived entries among them are skipped.
+        // Advances CallDoorIdx past entries already marked arrived, for example by a group event,
+        // and past ids below 3, which never ring the bell: they are placed at once, and id 0 is
+        // only marked arrived because it is the player's own figure.
         if(CallDoorIdx<FigOfThisPlay.Count)
         {
-            while(CallDoorIdx < FigOfThisPlay.Count && FigOfThisPlay[CallDoorIdx].arrived == true)
-            {
-                CallDoorIdx++;
-            }
             while(CallDoorIdx < FigOfThisPlay.Count && (FigOfThisPlay[CallDoorIdx].FigId<3 || FigOfThisPlay[CallDoorIdx].arrived == true))
             {
                 if(FigOfThisPlay[CallDoorIdx].FigId != 0 && FigOfThisPlay[CallDoorIdx].arrived == false)
